@@ -111,7 +111,7 @@ namespace SelbeRio.Web
                     (e.Type == LogType.UnhandledException)
                     )
                 {
-                    e.MoreInformationMessage = LoggingInformation.WebEnvironment;
+                    e.MoreInformationMessage = Common.LoggingInformation.WebEnvironment;
                 }
             }
         }

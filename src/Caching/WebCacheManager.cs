@@ -17,6 +17,13 @@ namespace SelbeRio.Web.Caching
 
         //-------------------------------------------------------------------------------
 
+        public WebCacheManager()
+            : base(new WebCacheBackend())
+        {
+        }
+
+        //-------------------------------------------------------------------------------
+
         public PerRequestWebCache PerRequest
         {
             get

@@ -7,7 +7,6 @@ using SelbeRio.Core.Caching;
 using SelbeRio.Core.Data;
 using SelbeRio.Core;
 using SelbeRio.Web.Base;
-using SelbeRio.Web.Data;
 
 namespace SelbeRio.Web.Common
 {

@@ -1,7 +1,7 @@
 using System;
 
 namespace SelbeRio.Web.Controls {
-	public class PostBackGooglePagerPageChangeEventArgs : EventArgs {
+	public partial class PostBackGooglePagerPageChangeEventArgs : EventArgs {
 		private int m_NewPageIndex;
 
 		/// <summary>

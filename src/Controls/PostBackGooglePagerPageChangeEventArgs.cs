@@ -6,12 +6,13 @@ using System;
 
 namespace SelbeRio.Web.Controls
 {
-    public class PostBackGooglePagerPageChangeEventArgs : EventArgs
+    public partial class PostBackGooglePagerPageChangeEventArgs : EventArgs
     {
         private int oldPageNumber;
         private int newPageNumber;
 
         public PostBackGooglePagerPageChangeEventArgs(int oldPageNumber, int newPageNumber)
+            : this(newPageNumber)
         {
             this.oldPageNumber = oldPageNumber;
             this.newPageNumber = newPageNumber;
