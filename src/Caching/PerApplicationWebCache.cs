@@ -74,6 +74,7 @@ namespace SelbeRio.Web.Caching
             {
                 IEnumerator enumerator = storedKeys.Keys.GetEnumerator();
                 enumerator.MoveNext();
+                RemoveValue(storedKeys[enumerator.Current as string]);
                 storedKeys.Remove(enumerator.Current as string);
             }
         }
@@ -98,7 +99,24 @@ namespace SelbeRio.Web.Caching
             }
             foreach (string key in keysToBeDeleted)
             {
+                // The saved keys keep the original key as their value.
+                RemoveValue(storedKeys[key]);
                 storedKeys.Remove(key);
+            }
+        }
+
+        /// <summary>
+        /// Removes a value from the application state
+        /// </summary>
+        private void RemoveValue(string key)
+        {
+            HttpContext context = HttpContext.Current;
+            if (context != null)
+            {
+                lock (thisLock)
+                {
+                    context.Application.Remove(key);
+                }
             }
         }
     }

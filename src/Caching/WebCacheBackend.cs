@@ -181,14 +181,16 @@ namespace SelbeRio.Web.Caching {
 			}
 		}
 		/// <summary>
-		/// Only the tracked key list is cleared; the values stay in the session.
+		/// Removes the tracked values from the session and clears the tracked key list.
 		/// </summary>
 		public void RemoveAll() {
+			foreach (string key in storedKeys.Values) {
+				RemoveValue(key);
+			}
 			storedKeys.Clear();
 		}
 		/// <summary>
-		/// Like RemoveAll, this drops matching keys from the tracked list only and leaves session
-		/// values in place.
+		/// Like RemoveAll, but only for the tracked keys that start with the group's name.
 		/// </summary>
 		public void RemoveAll(CacheItemGroup group) {
 			List<string> removeKeys = new List<string>();
@@ -200,7 +202,22 @@ namespace SelbeRio.Web.Caching {
 			}
 
 			foreach (string key in removeKeys) {
+				// The tracked list keeps the original key as its value.
+				RemoveValue(storedKeys[key]);
 				storedKeys.Remove(key);
+			}
+		}
+		#endregion
+
+
+
+		#region My Private Methods
+		private void RemoveValue(string key) {
+			HttpContext httpContext = HttpContext.Current;
+			if (httpContext != null) {
+				lock (thisLock) {
+					httpContext.Session.Remove(key);
+				}
 			}
 		}
 		#endregion
