@@ -14,7 +14,7 @@ namespace SelbeRio.Web.Tests
         {
             public PostBackGooglePager Pager;
             public int Total;
-            public List<string> Events = new List<string>();
+            public List<string> Raised = new List<string>();
 
             protected override void OnInit(EventArgs e)
             {
@@ -26,11 +26,11 @@ namespace SelbeRio.Web.Tests
                 Pager.ItemsPerPage = 10;
                 Pager.PageChanging += delegate(object sender, PostBackGooglePagerPageChangeEventArgs args)
                 {
-                    Events.Add("changing " + args.OldPageNumber + ">" + args.NewPageNumber + "/" + args.NewPageIndex);
+                    Raised.Add("changing " + args.OldPageNumber + ">" + args.NewPageNumber + "/" + args.NewPageIndex);
                 };
                 Pager.PageChanged += delegate(object sender, PostBackGooglePagerPageChangeEventArgs args)
                 {
-                    Events.Add("changed " + args.OldPageNumber + ">" + args.NewPageNumber);
+                    Raised.Add("changed " + args.OldPageNumber + ">" + args.NewPageNumber);
                 };
                 form.Controls.Add(Pager);
                 base.OnInit(e);
@@ -61,7 +61,7 @@ namespace SelbeRio.Web.Tests
 
             page = new PagerPage();
             html = Web.PostBack(page, html, "", session, "__EVENTTARGET", "pager$ctl03");
-            Assert.Equal(new string[] { "changing 0>4/4", "changed 0>4" }, page.Events);
+            Assert.Equal(new string[] { "changing 0>4/4", "changed 0>4" }, page.Raised);
             Assert.Equal(40, page.Pager.ItemOffset);
             Assert.Equal(49, page.Pager.UpperItemIndex);
             Assert.Contains(" <b>5</b> ", html);
@@ -70,7 +70,7 @@ namespace SelbeRio.Web.Tests
 
             page = new PagerPage();
             html = Web.PostBack(page, html, "", session, "__EVENTTARGET", "pager$ctl12");
-            Assert.Equal("changing 4>9/9", page.Events[0]);
+            Assert.Equal("changing 4>9/9", page.Raised[0]);
             Assert.Equal(90, page.Pager.LowerItemIndex);
             Assert.Equal(94, page.Pager.UpperItemIndex);
             Assert.Contains(" <b>10</b> ", html);
