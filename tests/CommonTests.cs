@@ -32,6 +32,8 @@ namespace SelbeRio.Web.Tests
             QueryString qs = new QueryString();
             qs.Decode("id=4&a=1");
             Assert.Empty(qs);
+            qs.Decode("a=1");
+            Assert.Empty(qs);
         }
 
         [Fact]

@@ -69,13 +69,17 @@ namespace SelbeRio.Web.Caching
         public void RemoveAll()
         {
             // Takes the first remaining key with a fresh enumerator on each pass, since removing
-            // entries while enumerating would invalidate the enumerator.
-            while (storedKeys.Keys.Count > 0)
+            // entries while enumerating would invalidate the enumerator. The lock keeps other
+            // requests' writes out meanwhile.
+            lock (thisLock)
             {
-                IEnumerator enumerator = storedKeys.Keys.GetEnumerator();
-                enumerator.MoveNext();
-                RemoveValue(storedKeys[enumerator.Current as string]);
-                storedKeys.Remove(enumerator.Current as string);
+                while (storedKeys.Keys.Count > 0)
+                {
+                    IEnumerator enumerator = storedKeys.Keys.GetEnumerator();
+                    enumerator.MoveNext();
+                    RemoveValue(storedKeys[enumerator.Current as string]);
+                    storedKeys.Remove(enumerator.Current as string);
+                }
             }
         }
 
@@ -85,23 +89,27 @@ namespace SelbeRio.Web.Caching
         public void RemoveAll(SelbeRio.Core.Caching.CacheItemGroup group)
         {
             // Matching keys are collected first and removed after the loop, because the key
-            // collection cannot change while it is enumerated.
+            // collection cannot change while it is enumerated; the lock keeps other requests'
+            // writes out meanwhile.
             List<string> keysToBeDeleted = new List<string>();
-            foreach (string key in storedKeys.Keys)
+            lock (thisLock)
             {
-                // StringDictionary keeps keys in lower case, so the prefix test ignores case;
-                // group "News" matches both "NewsList" and "Newsletter".
-                if (key.StartsWith(group.Name, 
-                    StringComparison.InvariantCultureIgnoreCase))
+                foreach (string key in storedKeys.Keys)
                 {
-                    keysToBeDeleted.Add(key);
+                    // StringDictionary keeps keys in lower case, so the prefix test ignores case;
+                    // group "News" matches both "NewsList" and "Newsletter".
+                    if (key.StartsWith(group.Name, 
+                        StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        keysToBeDeleted.Add(key);
+                    }
                 }
-            }
-            foreach (string key in keysToBeDeleted)
-            {
-                // The saved keys keep the original key as their value.
-                RemoveValue(storedKeys[key]);
-                storedKeys.Remove(key);
+                foreach (string key in keysToBeDeleted)
+                {
+                    // The saved keys keep the original key as their value.
+                    RemoveValue(storedKeys[key]);
+                    storedKeys.Remove(key);
+                }
             }
         }
 

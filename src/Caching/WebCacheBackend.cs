@@ -184,27 +184,32 @@ namespace SelbeRio.Web.Caching {
 		/// Removes the tracked values from the session and clears the tracked key list.
 		/// </summary>
 		public void RemoveAll() {
-			foreach (string key in storedKeys.Values) {
-				RemoveValue(key);
+			// The tracked list is shared by all sessions; the lock keeps other requests' writes out.
+			lock (thisLock) {
+				foreach (string key in storedKeys.Values) {
+					RemoveValue(key);
+				}
+				storedKeys.Clear();
 			}
-			storedKeys.Clear();
 		}
 		/// <summary>
 		/// Like RemoveAll, but only for the tracked keys that start with the group's name.
 		/// </summary>
 		public void RemoveAll(CacheItemGroup group) {
 			List<string> removeKeys = new List<string>();
-			foreach (string key in storedKeys.Keys) {
-				// A null group throws here, as group.Name is read for every key.
-				if (key.StartsWith(group.Name, StringComparison.InvariantCultureIgnoreCase)) {
-					removeKeys.Add(key);
+			lock (thisLock) {
+				foreach (string key in storedKeys.Keys) {
+					// A null group throws here, as group.Name is read for every key.
+					if (key.StartsWith(group.Name, StringComparison.InvariantCultureIgnoreCase)) {
+						removeKeys.Add(key);
+					}
 				}
-			}
 
-			foreach (string key in removeKeys) {
-				// The tracked list keeps the original key as its value.
-				RemoveValue(storedKeys[key]);
-				storedKeys.Remove(key);
+				foreach (string key in removeKeys) {
+					// The tracked list keeps the original key as its value.
+					RemoveValue(storedKeys[key]);
+					storedKeys.Remove(key);
+				}
 			}
 		}
 		#endregion

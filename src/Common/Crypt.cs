@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Specialized;
+using System.Configuration;
 using System.Web;
 using System.Security.Cryptography;
 using System.Text;
@@ -21,18 +22,21 @@ namespace SelbeRio.Web.Common
 	/// </summary>
 	public class Crypt : NameValueCollection
 	{
-		private static byte[] key = ASCIIEncoding.ASCII.GetBytes("CHANGEME");
+		/// <summary>
+		/// Schlüssel (8 Zeichen) aus der appSetting "SelbeRio.Web.Crypt.Key", sonst der eingebaute.
+		/// </summary>
+		private static byte[] key = ASCIIEncoding.ASCII.GetBytes(ConfigurationManager.AppSettings["SelbeRio.Web.Crypt.Key"] ?? "CHANGEME");
 		private static byte[] iv  = key;
 
 		/// <summary>
 		/// StringEncode in informationEncoding-Format.
 		/// </summary>
-		private Encoding encodeEncoding = Encoding.Default;
+		private Encoding encodeEncoding = Encoding.GetEncoding(1252);
 
 		/// <summary>
 		/// StringEncode in informationDecoding-Format.
 		/// </summary>
-		private Encoding decodeEncoding = Encoding.Default;
+		private Encoding decodeEncoding = Encoding.GetEncoding(1252);
 
 		/// <summary>
 		/// Gibt an, ob der String verschlüsselt wird.
@@ -165,6 +169,11 @@ namespace SelbeRio.Web.Common
 			{
 				return string.Empty;
 			}
+			catch(ArgumentException)
+			{
+				// Mono meldet eine Länge, die kein Vielfaches der Blockgröße ist, so.
+				return string.Empty;
+			}
 		}
 
 
@@ -180,7 +189,7 @@ namespace SelbeRio.Web.Common
 			{
 				val = h[i];
 
-				if(val.Length > 0)
+				if(val != null && val.Length > 0)
 				{
 					str += "" + HttpUtility.UrlEncode(i) + "=" + HttpUtility.UrlEncode(val) + "&";
 				}
@@ -205,7 +214,7 @@ namespace SelbeRio.Web.Common
 				{
 					if (i < keys.Length - 1)
 					{
-						h[keys[i]] = HttpUtility.UrlDecode(keys[i + 1]);
+						h[HttpUtility.UrlDecode(keys[i])] = HttpUtility.UrlDecode(keys[i + 1]);
 					}
 				}
 			}

@@ -105,7 +105,7 @@ namespace SelbeRio.Web.Common
 
                         if (viewStateKey != null)
                         {
-                            viewState = request[viewStateKey];
+                            viewState = request["__VIEWSTATE"];
 
                             if (viewState != null)
                                 viewStateLength = viewState.Length;
