@@ -171,7 +171,7 @@ namespace SelbeRio.Web.Common
 			}
 			catch(ArgumentException)
 			{
-				// Mono meldet eine Länge, die kein Vielfaches der Blockgröße ist, so.
+				// Unter Mono wirft DES diese Ausnahme, wenn die Länge kein Vielfaches von 8 ist.
 				return string.Empty;
 			}
 		}
