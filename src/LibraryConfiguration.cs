@@ -52,13 +52,7 @@ namespace SelbeRio.Web
                 {
                     if (listener is DefaultTraceListener)
                     {
-                        DefaultTraceListener listener2 = listener as DefaultTraceListener;
-                        var x 
-                            = listener2.AssertUiEnabled;
-                        bool newValue = false;
-                        listener2.AssertUiEnabled = newValue;
-                        x
-                            = listener2.AssertUiEnabled;
+                        ((DefaultTraceListener)listener).AssertUiEnabled = false;
                     }
                 }
             }
