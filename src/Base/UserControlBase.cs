@@ -59,7 +59,7 @@ namespace SelbeRio.Web.Base
             {
                 // A stored session value wins over the tester, so once a result is kept the tester
                 // is no longer consulted.
-                object isJsEnabled = (object)Session["IsJavaScriptEnabled"];
+                object isJsEnabled = Session["IsJavaScriptEnabled"];
                 if (isJsEnabled == null)
                 {
                     // With no stored result and no tester there is nothing to answer from, so this
@@ -71,15 +71,15 @@ namespace SelbeRio.Web.Base
                     }
                     else
                     {
-                        bool idjsenabled = javaScriptTester.Enabled;
+                        bool testerEnabled = javaScriptTester.Enabled;
                         // The tester's answer is kept in the session only on postback; on a first
                         // request it is returned but not stored, so the next request asks the
                         // tester again.
                         if (IsPostBack)
                         {
-                            this.Session["IsJavaScriptEnabled"] = idjsenabled;
+                            this.Session["IsJavaScriptEnabled"] = testerEnabled;
                         }
-                        return idjsenabled;
+                        return testerEnabled;
                         
                     }
                 }
@@ -87,8 +87,7 @@ namespace SelbeRio.Web.Base
                 {
                     // Convert.ToBoolean accepts the stored bool as well as strings such as "True";
                     // other values throw.
-                    bool testResult = Convert.ToBoolean(isJsEnabled);
-                    return testResult;
+                    return Convert.ToBoolean(isJsEnabled);
                 }
             }
         }
@@ -118,9 +117,8 @@ namespace SelbeRio.Web.Base
         {
             // Builds a client call such as GlobalKeyDownEnterHandler( ctl00_Save ) from the
             // button's rendered ClientID.
-            string result = string.Format("GlobalKeyDownEnterHandler( {0} )",
+            return string.Format("GlobalKeyDownEnterHandler( {0} )",
                 button.ClientID);
-            return result;
         }
 
         #region querystring and cache
