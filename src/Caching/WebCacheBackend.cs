@@ -69,15 +69,14 @@ namespace SelbeRio.Web.Caching {
 			if (AspNetWebCache == null) {
 				return null;
 			}
-			object ret = AspNetWebCache.Remove(key);
-			return ret;
+			return AspNetWebCache.Remove(key);
 		}
 		public bool Contains(string key) {
 			if (AspNetWebCache == null) {
 				return false;
 			}
 			// A stored null cannot be told apart from a missing key, so both count as absent.
-			return AspNetWebCache.Get(key) != null ? true : false;
+			return AspNetWebCache.Get(key) != null;
 		}
 		public object Get(string key) {
 			if (AspNetWebCache == null) {
