@@ -191,7 +191,7 @@ namespace SelbeRio.Web.Common
 
 				if(val != null && val.Length > 0)
 				{
-					str += "" + HttpUtility.UrlEncode(i) + "=" + HttpUtility.UrlEncode(val) + "&";
+					str += HttpUtility.UrlEncode(i) + "=" + HttpUtility.UrlEncode(val) + "&";
 				}
 			}
 			return str.TrimEnd('&');

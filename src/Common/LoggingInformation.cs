@@ -18,11 +18,9 @@ namespace SelbeRio.Web.Common
         {
             get
             {
-                string str = SelbeRio.Core.Logging.LoggingInformation.All
+                return SelbeRio.Core.Logging.LoggingInformation.All
                     + Environment.NewLine + Environment.NewLine
                     + WebEnvironment;
-
-                return str;
             }
         }
 
@@ -34,8 +32,6 @@ namespace SelbeRio.Web.Common
 
                 if (HttpContext.Current != null)
                 {
-                    str = String.Empty;
-
                     HttpRequest request = HttpContext.Current.Request;
 
                     if (request != null)
